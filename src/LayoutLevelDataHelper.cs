@@ -1,0 +1,9 @@
+public class LayoutLevelDataHelper {
+
+	private static LayoutLevelDataHelper _sharedInstance = null;
+
+	public LayoutLevelDataHelper()
+	{
+		
+	}
+}
