@@ -33,7 +33,7 @@ public class LayoutMasterController : MonoBehaviour
 	{
 		_currentLayoutLevel = level;
 
-		if (level != LayoutLevel.LevelNone)
+		if (level != LayoutLevel.None)
 		{
 			foreach (LayoutLevelObject layoutLevelObject in LayoutLevelObjectList)
 			{

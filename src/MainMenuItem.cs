@@ -1,0 +1,9 @@
+/// <summary>
+/// The entries of the main menu.
+/// </summary>
+public enum MainMenuItem
+{
+    Play,
+    Store,
+    Settings
+}

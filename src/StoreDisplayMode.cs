@@ -1,0 +1,8 @@
+/// <summary>
+/// The tab the store opens on.
+/// </summary>
+public enum StoreDisplayMode
+{
+    InAppStore,
+    FishAndPowerups
+}

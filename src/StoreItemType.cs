@@ -1,0 +1,10 @@
+/// <summary>
+/// What a store item sells.
+/// </summary>
+public enum StoreItemType
+{
+    GoldenFish,
+    FishPack,
+    LazyScope,
+    SlowWheel
+}

@@ -1,0 +1,100 @@
+// Stand-in for the game engine's touch input, event system and saved preferences, which can't be
+// had here. The host sets the touches for one frame; PlayerPrefs keeps its strings in memory and
+// writes them to a file only when the host names one.
+using System.Collections.Generic;
+using System.IO;
+using System.Text.Json;
+
+namespace UnityEngine
+{
+    public enum TouchPhase
+    {
+        Began,
+        Moved,
+        Stationary,
+        Ended,
+        Canceled
+    }
+
+    public struct Touch
+    {
+        public TouchPhase phase { get; set; }
+        public Vector2 position { get; set; }
+    }
+
+    public static class Input
+    {
+        private static readonly List<Touch> _touches = new List<Touch>();
+        private static bool _mouseDown;
+        private static bool _mouseUp;
+
+        public static Vector3 mousePosition;
+
+        public static int touchCount { get { return _touches.Count; } }
+        public static Touch GetTouch(int index) { return _touches[index]; }
+        public static bool GetMouseButtonDown(int button) { return button == 0 && _mouseDown; }
+        public static bool GetMouseButtonUp(int button) { return button == 0 && _mouseUp; }
+
+        // The host's touch for the next frame.
+        public static void SetTouch(TouchPhase phase, Vector2 position)
+        {
+            _touches.Clear();
+            _touches.Add(new Touch { phase = phase, position = position });
+        }
+
+        internal static void Clear()
+        {
+            _touches.Clear();
+            _mouseDown = false;
+            _mouseUp = false;
+        }
+    }
+
+    public static class PlayerPrefs
+    {
+        private static Dictionary<string, string> _values = new Dictionary<string, string>();
+        private static string _file;
+
+        public static string GetString(string key)
+        {
+            string value;
+            return _values.TryGetValue(key, out value) ? value : "";
+        }
+
+        public static void SetString(string key, string value)
+        {
+            _values[key] = value;
+        }
+
+        public static void Save()
+        {
+            if (_file != null)
+            {
+                File.WriteAllText(_file, JsonSerializer.Serialize(_values));
+            }
+        }
+
+        // Keeps the preferences in the given file from now on, reading what it already holds.
+        public static void UseFile(string path)
+        {
+            _file = path;
+            _values = File.Exists(path) ? JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(path)) : new Dictionary<string, string>();
+        }
+
+        internal static void Reset()
+        {
+            _values = new Dictionary<string, string>();
+            _file = null;
+        }
+    }
+}
+
+namespace UnityEngine.EventSystems
+{
+    public class EventSystem
+    {
+        public static EventSystem current { get; } = new EventSystem();
+
+        public GameObject currentSelectedGameObject;
+    }
+}
