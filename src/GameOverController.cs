@@ -40,6 +40,11 @@ public class GameOverController : MonoBehaviour
         this.OnReplaySelected();
     }
 
+    public void PlayNextLevelButtonSelected()
+    {
+        this.OnPlayNextLevelSelected();
+    }
+
     public void StoreButtonSelected()
     {
         this.OnStoreSelected();
@@ -63,8 +68,7 @@ public class GameOverController : MonoBehaviour
     }
 
     /// <summary>
-    /// No button method here calls this, so PlayNextLevelSelected is raised only if other code in
-    /// this class calls it.
+    /// PlayNextLevelButtonSelected calls this when the next-level button is tapped.
     /// </summary>
     private void OnPlayNextLevelSelected()
     {

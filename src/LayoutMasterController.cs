@@ -57,6 +57,7 @@ public class LayoutMasterController : MonoBehaviour
 						foreach (LayoutBlockController layoutBlockController in _currentLayoutBlockControllerList)
 						{
 							layoutBlockController.tag = "obstacle";
+							layoutBlockController.MovementSpeed = _movementSpeed;
 							layoutBlockController.Show();							
 						}					
 					}

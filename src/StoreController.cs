@@ -497,6 +497,15 @@ public class StoreController : MonoBehaviour
 	}
 
 
+	// Event handler for inventory button
+	public void InventoryButtonSelected()
+	{
+		InventoryController.StoreSelected   += InventoryController_StoreSelected;
+		InventoryController.DialogClosed    += InventoryController_DialogClosed;
+		InventoryController.Show(_isGamePlayInProgress);
+	}
+
+
 	// Event handler for Unity Ads button (Get free coins)
 	public void UnityAdsButtonSelected()
 	{
