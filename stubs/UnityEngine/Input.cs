@@ -3,6 +3,7 @@
 // writes them to a file only when the host names one.
 using System.Collections.Generic;
 using System.IO;
+using System.Text.Encodings.Web;
 using System.Text.Json;
 
 namespace UnityEngine
@@ -70,7 +71,7 @@ namespace UnityEngine
         {
             if (_file != null)
             {
-                File.WriteAllText(_file, JsonSerializer.Serialize(_values));
+                File.WriteAllText(_file, JsonSerializer.Serialize(_values, new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping, WriteIndented = true }));
             }
         }
 

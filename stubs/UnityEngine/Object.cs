@@ -168,6 +168,11 @@ namespace UnityEngine
             return components.FirstOrDefault(c => type.IsInstanceOfType(c));
         }
 
+        public T[] GetComponents<T>()
+        {
+            return components.OfType<T>().ToArray();
+        }
+
         public T GetComponentInChildren<T>()
         {
             return GetComponentsInChildren<T>().FirstOrDefault();
