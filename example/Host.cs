@@ -269,14 +269,14 @@ public static class Host
         return all.Count == 1 ? component.GetType().Name : component.GetType().Name + "#" + all.IndexOf(component);
     }
 
-    // "Type#i" is the i-th live component of that type; "Type" is the first whose object is active,
-    // else the first.
+    // "Type#i" is the i-th live component of that type; "Type" is the first that is shown, else the
+    // first.
     private static Component Find(string spec, out string error)
     {
         string[] parts = spec.Split('#');
         List<Component> all = Engine.Components().Where(c => c.GetType().Name == parts[0]).ToList();
         int index = parts.Length > 1 ? int.Parse(parts[1], CultureInfo.InvariantCulture) : -1;
-        Component found = index >= 0 ? all.ElementAtOrDefault(index) : all.FirstOrDefault(c => c.gameObject.activeInHierarchy) ?? all.FirstOrDefault();
+        Component found = index >= 0 ? all.ElementAtOrDefault(index) : all.FirstOrDefault(c => Refusal(c) == null) ?? all.FirstOrDefault();
         error = found == null ? "no " + spec + " in " + Engine.SceneName : null;
         return found;
     }
