@@ -103,11 +103,11 @@ namespace UnityEngine
     public class ParticleSystem : Component
     {
         public float duration = 5.0f;
-        public int clearCount;
 
         public MainModule main { get { return new MainModule(this); } }
 
-        public void Clear() { clearCount++; }
+        // Nothing is emitted here, so there is nothing to clear.
+        public void Clear() { }
 
         public struct MainModule
         {

@@ -26,15 +26,14 @@ namespace UnityEngine
     public static class Input
     {
         private static readonly List<Touch> _touches = new List<Touch>();
-        private static bool _mouseDown;
-        private static bool _mouseUp;
 
         public static Vector3 mousePosition;
 
         public static int touchCount { get { return _touches.Count; } }
         public static Touch GetTouch(int index) { return _touches[index]; }
-        public static bool GetMouseButtonDown(int button) { return button == 0 && _mouseDown; }
-        public static bool GetMouseButtonUp(int button) { return button == 0 && _mouseUp; }
+        // There is no mouse here: the host sends touches.
+        public static bool GetMouseButtonDown(int button) { return false; }
+        public static bool GetMouseButtonUp(int button) { return false; }
 
         // The host's touch for the next frame.
         public static void SetTouch(TouchPhase phase, Vector2 position)
@@ -46,8 +45,6 @@ namespace UnityEngine
         internal static void Clear()
         {
             _touches.Clear();
-            _mouseDown = false;
-            _mouseUp = false;
         }
     }
 
