@@ -93,15 +93,7 @@ public static class Host
         {
             return refusal;
         }
-        try
-        {
-            handler.Invoke(component, null);
-        }
-        catch (TargetInvocationException e)
-        {
-            Engine.Errors.Add(e.InnerException);
-            return "ERROR: " + e.InnerException;
-        }
+        Engine.Guard(() => handler.Invoke(component, null));
         return null;
     }
 
@@ -157,7 +149,7 @@ public static class Host
     // the object with the tag.
     public static string Collide(string typeName, string tag)
     {
-        List<Component> components = Engine.Components().ToList();
+        IEnumerable<Component> components = Engine.Components();
         Component other = components.FirstOrDefault(c => c is Transform && c.tag == tag && c.gameObject.activeInHierarchy);
         if (other == null)
         {
@@ -298,7 +290,7 @@ public static class Host
         {
             return "refused: " + NameOf(component) + " is not active";
         }
-        if (Scenes.Screens.TryGetValue((MonoBehaviour)component, out screen) && !screen.activeInHierarchy)
+        if (Scenes.Screens.TryGetValue(component, out screen) && !screen.activeInHierarchy)
         {
             return "refused: " + NameOf(component) + "'s " + screen.name + " is hidden";
         }

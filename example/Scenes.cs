@@ -19,7 +19,7 @@ public static class Scenes
     private static readonly List<Part> _parts = new List<Part>();
 
     // Each controller's screen, so that a tap can only reach a shown screen.
-    public static readonly Dictionary<MonoBehaviour, GameObject> Screens = new Dictionary<MonoBehaviour, GameObject>();
+    public static readonly Dictionary<Component, GameObject> Screens = new Dictionary<Component, GameObject>();
 
     // Objects whose position and rotation the player follows.
     public static readonly HashSet<GameObject> Movers = new HashSet<GameObject>();

@@ -385,7 +385,8 @@ namespace UnityEngine
             component.destroyed = true;
         }
 
-        private static void Guard(Action action)
+        // Runs game code as the engine does: an exception is logged and kept, and the caller goes on.
+        public static void Guard(Action action)
         {
             try
             {
