@@ -121,8 +121,9 @@ public static class Scenes
         Add<GameSceneController>();
     }
 
-    // A store with its own inventory dialog and message box, and its twelve items: 0-5 under the
-    // in-app tab and 6-11 under the fish-and-power-ups tab, as StoreItemDataHelper keys them.
+    // A store with its own inventory dialog and message box, the free-coins countdown hidden, and its
+    // twelve items: 0-5 under the in-app tab and 6-11 under the fish-and-power-ups tab, as
+    // StoreItemDataHelper keys them.
     private static void AddStore()
     {
         StoreController store = Add<StoreController>("StoreGameObject");
@@ -134,6 +135,9 @@ public static class Scenes
 
         store.InAppStoreGameObject = Child(Screens[store], "InAppStoreGameObject");
         store.FishAndPowerupStoreGameObject = Child(Screens[store], "FishAndPowerupStoreGameObject");
+        store.GetFreeCoinsWithTimerUI = Child(Screens[store], "GetFreeCoinsWithTimerUI", false);
+        store.MinutesText = Child(store.GetFreeCoinsWithTimerUI, "MinutesText").AddComponent<Text>();
+        store.SecondsText = Child(store.GetFreeCoinsWithTimerUI, "SecondsText").AddComponent<Text>();
         store.StoreItems = Enumerable.Range(0, 12)
             .Select(i => Add<StoreItemController>(null, i < 6 ? store.InAppStoreGameObject : store.FishAndPowerupStoreGameObject, "StoreItem" + i).gameObject).ToArray();
     }

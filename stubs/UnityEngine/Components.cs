@@ -21,7 +21,7 @@ namespace UnityEngine
         public bool loop;
         public bool isPlaying { get; private set; }
 
-        public void Play() { isPlaying = true; }
+        public void Play() { isPlaying = clip != null; }
         public void Stop() { isPlaying = false; }
     }
 
@@ -29,15 +29,10 @@ namespace UnityEngine
     {
         public float speed = 1.0f;
         public string state = "";
-        public bool isPlayingBack;
 
-        public void Play(string stateName)
-        {
-            state = stateName;
-            isPlayingBack = true;
-        }
+        public void Play(string stateName) { state = stateName; }
 
-        public void StopPlayback() { isPlayingBack = false; }
+        public void StopPlayback() { }
     }
 
     public class LineRenderer : Behaviour
@@ -91,8 +86,7 @@ namespace UnityEngine
     public enum RenderMode
     {
         ScreenSpaceOverlay,
-        ScreenSpaceCamera,
-        WorldSpace
+        ScreenSpaceCamera
     }
 
     public class Canvas : Behaviour
