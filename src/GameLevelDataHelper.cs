@@ -45,6 +45,9 @@ public class GameLevelDataHelper
 
 	public static GameLevelDataHelper GetSharedInstance()
 	{
+		if(_sharedInstance == null) {
+			_sharedInstance = new GameLevelDataHelper();
+		}
 		return _sharedInstance;
 	}
 

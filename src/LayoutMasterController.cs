@@ -43,7 +43,7 @@ public class LayoutMasterController : MonoBehaviour
 				{
 					LayoutBlockController[]	layoutBlockControllerArray;
 					
-					layoutBlockControllerArray = layoutLevelObject.LayoutObject.GetComponentsInChildren<LayoutBlockController> ();
+					layoutBlockControllerArray = layoutLevelObject.LayoutObject.GetComponentsInChildren<LayoutBlockController> (true);
 					
 					if (layoutBlockControllerArray != null)
 					{

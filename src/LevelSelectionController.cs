@@ -78,6 +78,7 @@ public class LevelSelectionController : MonoBehaviour
 			}
 			else
 			{
+				controller.LevelButton.interactable = true;
 				controller.LevelNumberLabel.text = level.ToString ();
 			}
 						

@@ -34,7 +34,7 @@ public class MouseController : MonoBehaviour
 
 	/// <summary>
 	/// Freezes the run for 0.09 s while the hit clips play. Afterwards the run resumes only if no
-	/// pause came in between.
+	/// pause or stop came in between.
 	/// </summary>
 	private	IEnumerator		_PlayHitAnimation()
 	{
@@ -45,7 +45,7 @@ public class MouseController : MonoBehaviour
 
 		yield return new WaitForSeconds(0.09f);		
 
-		if (!_isPaused)
+		if (!_isPaused && _isActive)
 		{
 			_ResumeAnimation();
 		}

@@ -12,6 +12,7 @@ public class ObstacleController : MonoBehaviour
     private float _currentFloatingUpwardsFactor;
     private float _currentMaxX;
     private float _startTime;
+    private float _pauseTime;
     private Vector3 _centerPosition;
     private Vector3 _startPosition;
     private Vector3 _endPosition;
@@ -142,8 +143,8 @@ public class ObstacleController : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // Pause and Reset clear this flag, so position and the arc clock both stop updating; the
-        // arc clock itself keeps running against Time.time.
+        // Pause and Reset clear this flag, so position stops updating; Resume moves the arc's
+        // start time on by the paused time, so the arc goes on from where it stopped.
         if (!_isActive)
         {
             return;
@@ -370,10 +371,12 @@ public class ObstacleController : MonoBehaviour
     public void Pause()
     {
         _isActive = false;
+        _pauseTime = Time.time;
     }
 
     public void Resume()
     {
+        _startTime += Time.time - _pauseTime;
         _isActive = true;
     }
 

@@ -17,6 +17,7 @@ public class ObstacleMasterController : MonoBehaviour, IObstacleDelegate
     private ObstacleType _currentObstacleType;
     private GameLevel _currentLevel;
     private int _numberOfActiveObstacles;
+    private Coroutine _spawnCoroutine;
 	
     public GameLevel CurrentLevel
     {
@@ -78,8 +79,8 @@ public class ObstacleMasterController : MonoBehaviour, IObstacleDelegate
         ObstacleMovementDirection movementDirection = ObstacleMovementDirection.LeftRight;
         Vector3 spawnPosition = Vector3.zero;
 
-        // The loop runs until StopSpawning clears this flag; while paused it keeps waking up but
-        // spawns nothing.
+        // The loop runs until StopSpawning clears this flag and stops it; while paused it keeps
+        // waking up but spawns nothing.
         while (_isObstacleSpawningInProgress)
         {
             if (_isActive)
@@ -202,7 +203,7 @@ public class ObstacleMasterController : MonoBehaviour, IObstacleDelegate
         if (_currentObstacleType == ObstacleType.Ball || _currentObstacleType == ObstacleType.Ballon)
         {
             _isObstacleSpawningInProgress = true;
-            StartCoroutine(Spawn());
+            _spawnCoroutine = StartCoroutine(Spawn());
         }
         else if (_currentObstacleType == ObstacleType.BallonCopter)
         {
@@ -287,6 +288,11 @@ public class ObstacleMasterController : MonoBehaviour, IObstacleDelegate
     {
         _isActive = false;
         _isObstacleSpawningInProgress = false;
+
+        if (_spawnCoroutine != null)
+        {
+            StopCoroutine(_spawnCoroutine);
+        }
 
         // Each object is reset before ClearAll destroys it.
         List<GameObject> usedPoolObjects = Pool.GetUsedPoolObjects(_currentObstacleType);

@@ -83,6 +83,8 @@ public class ProjectileController : MonoBehaviour
 		Rigidbody2D rigidBody = this.gameObject.GetComponent<Rigidbody2D>();
 		if(rigidBody != null) 
 		{
+			rigidBody.velocity = Vector2.zero;
+			rigidBody.angularVelocity = 0f;
 			rigidBody.freezeRotation = false;
 		}
 

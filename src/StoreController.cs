@@ -516,6 +516,8 @@ public class StoreController : MonoBehaviour
 		if(Advertisement.IsReady()) 
 		{ 
 			var options = new ShowOptions { resultCallback = HandleShowResult }; 
+			// Cleared until the result arrives, so further taps start no second ad.
+			_isActive                           = false;
 			// A null placement id makes Unity Ads use its default placement.
 			Advertisement.Show (null, options);
 		}

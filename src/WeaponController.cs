@@ -71,19 +71,20 @@ public class WeaponController : MonoBehaviour
             // Clamp:
             if (_currentAngle <= 45.0f && _currentAngle >= -45.0f)
             {
-                // The transform only turns while the tracked angle stays within ±45, so the
-                // visible pose and _currentAngle stay in step; a step that would cross the limit
-                // is not applied at all.
+                // The transform turns with the tracked angle, so the visible pose and
+                // _currentAngle stay in step; a step that would cross the limit turns only up to it.
                 WeaponGameObject.transform.Rotate(0, 0, _direction * _tiltSpeed * kSpeedFactor * Time.deltaTime);
             }
             else if (_currentAngle > 45.0f)
             {
+                WeaponGameObject.transform.Rotate(0, 0, 45.0f - _currentAngle + _direction * _tiltSpeed * kSpeedFactor * Time.deltaTime);
                 // Pinning at the limit lets the next opposite tilt move away from the edge at once
                 // instead of first undoing the overshoot.
                 _currentAngle = 45.0f;
             }
             else if (_currentAngle < -45.0f)
             {
+                WeaponGameObject.transform.Rotate(0, 0, -45.0f - _currentAngle + _direction * _tiltSpeed * kSpeedFactor * Time.deltaTime);
                 _currentAngle = -45.0f;
             }
 

@@ -169,6 +169,21 @@ public class PoolTests : GameTest
         FirstInFirstOut(() => obstacles.GetObject(ObstacleType.Ball), o => obstacles.PutBack(o, ObstacleType.Ball), () => obstacles.GetUsedPoolObjects(ObstacleType.Ball));
     }
 
+    [Fact]
+    public void AFishFromThePoolFliesLikeANewOne()
+    {
+        Play(1);
+        Shoot();
+        ProjectileController fish = Get<ProjectileController>();
+        float speed = fish.GetComponent<Rigidbody2D>().velocity.y;
+        Assert.Null(Host.Collide("ProjectileController", "Mouse"));
+
+        Shoot();
+
+        Assert.True(Shown(fish.gameObject));
+        Assert.Equal(speed, fish.GetComponent<Rigidbody2D>().velocity.y, 3);
+    }
+
     private static void FirstInFirstOut(Func<GameObject> get, Action<GameObject> putBack, Func<List<GameObject>> used)
     {
         GameObject first = get();
@@ -267,5 +282,77 @@ public class LevelOverControllerTests : GameTest
 
         Assert.Equal(canGoOn, Get<LevelOverController>().PlayNextLevelButton.interactable);
         Assert.Equal(canGoOn, Host.Press("LevelOverController.PlayNextLevelButtonSelected") == null);
+    }
+}
+
+public class LevelSelectionControllerTests : GameTest
+{
+    [Fact]
+    public void ALevelUnlockedSinceTheLastVisitCanBeChosen()
+    {
+        Start();
+        Wait(1.6f);
+        Press("MainMenuController.PlayButtonSelected");
+        Press("LevelSelectionController.BackButtonSelected");
+        GameLevelDataHelper.UpdateLevelStatus(GameLevel.Level1, true);
+
+        Press("MainMenuController.PlayButtonSelected");
+        Press("LevelSelectionItemController#1.LevelButtonSelected");
+        Wait(1.2f);
+
+        Assert.Equal("LEVEL 2", Get<GameController>().CurrentLevelText.text);
+    }
+}
+
+public class PauseStopAndRestartTests : GameTest
+{
+    [Fact]
+    public void APausedCopterGoesOnFromWhereItStopped()
+    {
+        Saved(4);
+        Play(4);
+        Transform copter = Get<ObstacleController>().transform;
+        Press("HUDController.PauseButtonSelected");
+        Vector3 paused = copter.position;
+
+        Wait(3.0f);
+        Press("PauseMenuController.ResumeButtonSelected");
+        Wait(0.02f);
+
+        Assert.InRange((copter.position - paused).magnitude, 0.0f, 0.1f);
+    }
+
+    [Fact]
+    public void AHitWhileTheWinIsDelayedLeavesTheMouseStopped()
+    {
+        Play(1);
+        Hit();
+        Hit();
+        Shoot();
+        Shoot();
+        ProjectileController[] fish = Engine.Components().OfType<ProjectileController>().Where(p => Shown(p.gameObject)).ToArray();
+        GameObject mouse = Get<MouseController>().MouseGameObject;
+
+        Engine.Send(fish[0], "OnCollisionEnter2D", new Collision2D(mouse));
+        Wait(0.7f);
+        Engine.Send(fish[1], "OnCollisionEnter2D", new Collision2D(mouse));
+        Wait(0.3f);
+
+        Assert.True(Shown(Get<LevelOverController>().WinSectionGameObject));
+        Assert.Equal(0.0f, Get<MouseController>().MouseAnimator.speed);
+    }
+
+    [Fact]
+    public void ARestartSpawnsBallsAtTheRateOfAFreshStart()
+    {
+        Saved(3);
+        Play(3);
+        Wait(0.2f);
+        Press("HUDController.PauseButtonSelected");
+        Press("PauseMenuController.RestartButtonSelected");
+
+        Wait(2.4f);
+
+        Assert.Equal(3, Engine.Components().OfType<ObstacleController>().Count(o => Shown(o.gameObject)));
     }
 }

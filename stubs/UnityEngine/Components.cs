@@ -61,6 +61,7 @@ namespace UnityEngine
         public float drag;
         public bool freezeRotation;
         public Vector2 velocity = Vector2.zero;
+        public float angularVelocity;
 
         public void AddForce(Vector2 force)
         {

@@ -178,10 +178,10 @@ namespace UnityEngine
             return GetComponentsInChildren<T>().FirstOrDefault();
         }
 
-        // The object and all its descendants, active or not.
-        public T[] GetComponentsInChildren<T>()
+        // The object and its active descendants, or all of them with includeInactive.
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
-            return transform.Subtree().SelectMany(t => t.gameObject.components.OfType<T>()).ToArray();
+            return transform.Subtree().Where(t => includeInactive || t.gameObject.activeInHierarchy).SelectMany(t => t.gameObject.components.OfType<T>()).ToArray();
         }
     }
 
