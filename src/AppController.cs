@@ -4,7 +4,7 @@ using UnityEngine;
 
 public class AppController : MonoBehaviour {
 
-	private SplashSceneController		_splahSceneController;
+	private SplashSceneController		_splashSceneController;
 	private MenuSceneController			_menuSceneController;
 	private GameLoadingSceneController	_gameLoadingSceneController;
 	private GameSceneController			_gameSceneController;
@@ -106,8 +106,8 @@ public class AppController : MonoBehaviour {
 
 		_storeItemsInPurchaseQueue = new List<string>();
 
-		_splahSceneController = ((SplashSceneController)FindObjectOfType(typeof(SplashSceneController)));
-		_splahSceneController.SceneDismissed += SceneDismissed;
+		_splashSceneController = ((SplashSceneController)FindObjectOfType(typeof(SplashSceneController)));
+		_splashSceneController.SceneDismissed += SceneDismissed;
 	}
 
 	// Called after a new level/scene was loaded 

@@ -226,15 +226,15 @@ public class StoreController : MonoBehaviour
 
 		for(int itemIterator = 0; itemIterator < StoreItems.Length; itemIterator++)
 		{
-			StoreItemController     storeItemController1    = StoreItems[itemIterator].GetComponent<StoreItemController>();
+			StoreItemController     storeItemController     = StoreItems[itemIterator].GetComponent<StoreItemController>();
 			// Keys are read as 0, 1, 2 … in step with the StoreItems array, so the dictionary must
 			// hold a key for every index below StoreItems.Length or the lookup throws
 			// KeyNotFoundException.
-			storeItemController1.ConfigureItem(storeItems[itemIterator]);
+			storeItemController.ConfigureItem(storeItems[itemIterator]);
 			// Show runs this every time, and Hide removes the handler only once per item, so it
 			// must be paired with Hide; a second Show without Hide adds a second handler and one
 			// tap would then buy twice.
-			storeItemController1.StoreItemSelected          += StoreItemController_StoreItemSelected;
+			storeItemController.StoreItemSelected           += StoreItemController_StoreItemSelected;
 		}
 	}
 
@@ -434,11 +434,11 @@ public class StoreController : MonoBehaviour
 		{
 			// This loop must walk the same StoreItems in the same order as UpdateStoreItems so
 			// that each handler added there is removed here.
-			StoreItemController storeItemController1 = StoreItems[itemIterator].GetComponent<StoreItemController>();
-			storeItemController1.ConfigureItem(storeItems[itemIterator]);
+			StoreItemController storeItemController = StoreItems[itemIterator].GetComponent<StoreItemController>();
+			storeItemController.ConfigureItem(storeItems[itemIterator]);
 			// Removing a handler that was never added does nothing, so Hide without an earlier
 			// Show does no harm to the event lists.
-			storeItemController1.StoreItemSelected -= StoreItemController_StoreItemSelected;
+			storeItemController.StoreItemSelected -= StoreItemController_StoreItemSelected;
 		}
 	}
 
