@@ -27,7 +27,7 @@ public class ObstacleController1 : MonoBehaviour
 		{
 			Vector3 position = transform.position;
 			// At speed 1 the obstacle travels 3 units per second, independent of frame rate.
-			position += Vector3.right * _movementSpeed * kSpeedFactor * (float)_direction * Time.deltaTime;
+			position += Vector3.right * _movementSpeed * kSpeedFactor * _direction * Time.deltaTime;
 			transform.position = position;
 
 			// Edges are checked after the move, so one frame's step can carry it past ±2.75 before

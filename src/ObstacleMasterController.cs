@@ -162,7 +162,6 @@ public class ObstacleMasterController : MonoBehaviour, IObstacleDelegate
 
     private void SpawnCopters()
     {
-        Vector3 position = Vector3.zero;
         GameObject obstacleGameObject1 = Pool.GetObject(_currentObstacleType);
         ObstacleController obstacleController1 = obstacleGameObject1.GetComponent<ObstacleController>();
         obstacleController1.ObstacleDelegate = this;
@@ -180,7 +179,6 @@ public class ObstacleMasterController : MonoBehaviour, IObstacleDelegate
 
     private void SpawnBallonCopter()
     {
-        Vector3 position = Vector3.zero;
         GameObject obstacleGameObject1 = Pool.GetObject(_currentObstacleType);
         ObstacleController obstacleController1 = obstacleGameObject1.GetComponent<ObstacleController>();
         obstacleController1.ObstacleDelegate = this;

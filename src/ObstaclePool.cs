@@ -157,9 +157,7 @@ public class ObstaclePool : MonoBehaviour
 
         if (_freePoolObjects[objectType].Count > 0)
         {
-            GameObject freePoolObject = null;
-
-            freePoolObject = _freePoolObjects[objectType][0];
+            GameObject freePoolObject = _freePoolObjects[objectType][0];
             _usedPoolObjects[objectType].Add(freePoolObject);
             // Takes the oldest free object, giving first-in, first-out reuse.
             _freePoolObjects[objectType].Remove(freePoolObject);
@@ -168,9 +166,7 @@ public class ObstaclePool : MonoBehaviour
         }
         else
         {
-            GameObject newPoolObject = null;
-
-            newPoolObject = Instantiate(GetRandomPrefab(objectType));
+            GameObject newPoolObject = Instantiate(GetRandomPrefab(objectType));
             _usedPoolObjects[objectType].Add(newPoolObject);
 
             return newPoolObject;

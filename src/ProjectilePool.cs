@@ -120,14 +120,13 @@ public class ProjectilePool : MonoBehaviour
 		
 		if(_freePoolObjects[objectType].Count > 0) 
 		{
-			GameObject projectile = null;
-			projectile = _freePoolObjects[objectType][0];
+			GameObject projectile = _freePoolObjects[objectType][0];
 			_usedPoolObjects[objectType].Add(projectile);
 			_freePoolObjects[objectType].Remove(projectile);
 			return projectile;
 		}
 				
-		GameObject newProjectile = (GameObject)Instantiate(ProjectilePrefab);
+		GameObject newProjectile = Instantiate(ProjectilePrefab);
 		// Overrides the prefab's tag on new instances only. Reused objects keep whatever tag they
 		// had.
 		newProjectile.tag="ball";
