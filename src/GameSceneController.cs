@@ -273,8 +273,8 @@ public class GameSceneController : MonoBehaviour
         // Stored so that a store trip from the level-over screen can show the same result again.
         _hasCurrentLevelCompleted = e.IsCompleted;
 
-        // The second argument is true here and false when returning from the store (line 370). It
-        // appears to mark a fresh result as opposed to a redisplay.
+        // The second argument plays the win effect; it is false when returning from the store,
+        // so showing the same result again plays no effect.
         LevelOverController.Show(e.IsCompleted, true);
     }
 

@@ -26,7 +26,7 @@ public class LayoutMasterController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Activates only the layout whose level matches and deactivates the rest. LevelNone leaves
+	/// Activates only the layout whose level matches and deactivates the rest. None leaves
 	/// every layout and the current block list as they were.
 	/// </summary>
 	public	void	Show(LayoutLevel level)

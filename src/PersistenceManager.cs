@@ -46,8 +46,8 @@ public class PersistenceManager
 					gameLevelRecord.IsCompleted = pGameLevelArray[i].IsCompleted;
 					gameLevelRecord.NumberOfAttempts = pGameLevelArray[i].NumberOfAttempts;
 					gameLevelRecord.NumberOfFishUsed = pGameLevelArray[i].NumberOfFishUsed;
-					// The float casts suggest the P-shapes hold these as double, which LitJson
-					// maps natively; the values are narrowed back to float here.
+					// The P-shapes hold these as double, which LitJson maps natively; the values
+					// are narrowed back to float here.
 					gameLevelRecord.RewardPoints = (float)pGameLevelArray[i].RewardPoints;
 					gameLevelRecord.BonusPoints = (float)pGameLevelArray[i].BonusPoints;
 					gameLevelRecord.TotalPoints = (float)pGameLevelArray[i].TotalPoints;
@@ -57,12 +57,7 @@ public class PersistenceManager
 			}
 		}
 
-		if(gameLevelData != null)
-		{
-			return gameLevelData;
-		}
-
-		return null;
+		return gameLevelData;
 	}
 	/// <summary>
 	/// Writes the whole level table at once. An empty table leaves the stored string untouched, so
