@@ -1,8 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI;
-using UnityEngine.Purchasing;
 
 /// <summary>
 /// Starts and stops obstacle waves for one obstacle type at a time, and takes finished obstacles

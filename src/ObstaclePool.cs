@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using UnityEngine.Purchasing;
 
 /// <summary>
 /// Keeps free and used lists of instances for each obstacle type; an object is in exactly one list

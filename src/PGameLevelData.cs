@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Purchasing;
 
 /// <summary>
 /// Plain saved record for the result of one level.

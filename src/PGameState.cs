@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Purchasing;
 
 /// <summary>
 /// Plain saved record for player progress and item counts.

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using UnityEngine.UI;
-using UnityEngine.Purchasing;
 
 /// <summary>
 /// Turns pause screen button presses into events; each button acts once per Show, because the flag
